@@ -80,12 +80,12 @@ public class Gun : MonoBehaviour
     void GunRotate()
     {
         MousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        MousePos.z = 0;
 
         Direction = (MousePos - this.transform.position).normalized;
 
         Angle = Mathf.Atan2(Direction.y, Direction.x) * Mathf.Rad2Deg;
 
-        MousePos.z = 0;
         transform.rotation = Quaternion.Euler(0, 0, Angle);
         render.flipY = MousePos.x < transform.position.x;
     }
