@@ -199,7 +199,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine(e);
+                Console.Error.WriteLine($"coroutine: {e.GetType().Name}: {e.Message}");
                 return false;
             }
             routine.frame = frame + 1;
@@ -219,7 +219,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Console.Error.WriteLine(e.InnerException);
+                Console.Error.WriteLine($"{c.GetType().Name}.{message}: {e.InnerException.GetType().Name}: {e.InnerException.Message}");
             }
         }
 
