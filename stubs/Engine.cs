@@ -91,8 +91,9 @@ namespace UnityEngine
                 Switch(pending);
         }
 
-        internal static List<T> Live<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>())
-            .Where(c => c is not Behaviour b || b.enabled).ToList();
+        internal static List<T> Live<T>() where T : Component => objects.SelectMany(o => o.components.OfType<T>()).Where(Alive).ToList();
+
+        private static bool Alive(Component c) => c.gameObject.activeInHierarchy && (c is not Behaviour b || b.enabled);
 
         // A second call keeps the earlier time.
         internal static void Destroy(GameObject go, float t)
@@ -169,7 +170,7 @@ namespace UnityEngine
         {
             foreach (var go in objects.ToArray())
                 foreach (var c in go.components.ToArray())
-                    if (go.activeInHierarchy && (c is not Behaviour b || b.enabled))
+                    if (Alive(c))
                     {
                         if (!c.started)
                         {
