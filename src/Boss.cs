@@ -47,6 +47,12 @@ public class Boss : MonoBehaviour
     void Update()
     {
             Spin();
+
+        // Clears the hit flash once cooldowncolor has passed since the last hit.
+        if(Time.time - colortime >= cooldowncolor)
+        {
+            sr.color = Color.white;
+        }
     }
     void FixedUpdate()
     {
@@ -206,8 +212,8 @@ public class Boss : MonoBehaviour
             HpBar(hp);
         }
 
-        // Damage just set colortime to now, so the reset to white only runs on an unrelated
-        // trigger after the flash time.
+        // Damage just set colortime to now, so this reset only runs on an unrelated trigger; Update
+        // clears the flash after the flash time.
         if(Time.time - colortime >= cooldowncolor)
         {
             sr.color = Color.white;

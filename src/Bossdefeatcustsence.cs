@@ -39,10 +39,13 @@ public class Bossdefeatcustsence : MonoBehaviour
         // the end panel.
         StartCoroutine(bossDefeated());
 
-        // Keeps the defeat sprite and effects glued to the boss; after the boss is destroyed,
-        // reading its transform fails.
-        bossSprite.transform.position = boss.transform.position;
-        bossSprite.transform.rotation = boss.transform.rotation;
+        // Keeps the defeat sprite and effects glued to the boss while it is there; once it is
+        // destroyed they stay where it fell.
+        if(boss)
+        {
+            bossSprite.transform.position = boss.transform.position;
+            bossSprite.transform.rotation = boss.transform.rotation;
+        }
 
         effects.transform.position = bossSprite.transform.position;
 

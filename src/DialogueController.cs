@@ -12,6 +12,7 @@ public class DialogueController : MonoBehaviour
     public TextMeshProUGUI dialogueText;
     public string[] sentences;
     private int index;
+    private bool typing;
     public float dialogueSpeed;
     public cutscene cutscene;
 
@@ -41,8 +42,11 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     void NextSentences()
     {
-        // A press while a sentence is still typing clears the text and starts a second coroutine
-        // on the same index, so characters from both can interleave.
+        // A press while a sentence is still typing is ignored, so one coroutine types at a time.
+        if(typing)
+        {
+            return;
+        }
         if(index <= sentences.Length - 1)
         {
             dialogueText.text = "";
@@ -69,11 +73,13 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     IEnumerator WhiteSentences()
     {
+        typing = true;
         foreach (char Alfabet in sentences[index].ToCharArray())
         {
             dialogueText.text += Alfabet;
             yield return new WaitForSeconds(dialogueSpeed);
         }
         index += 1;
+        typing = false;
     }
 }

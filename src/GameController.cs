@@ -183,11 +183,12 @@ public class GameController : MonoBehaviour
 
 
     /// <summary>
-    /// Leaves timeScale unchanged, so leaving from the pause menu carries a frozen timeScale into
-    /// the menu scene.
+    /// timeScale persists across scene loads, so it is reset or leaving from the pause menu would
+    /// carry a frozen timeScale into the menu scene.
     /// </summary>
     public void MainMenu()
     {
+        Time.timeScale = 1f;
         SceneManager.LoadScene("Main_Menu");
 
     }

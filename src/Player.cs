@@ -133,8 +133,11 @@ public class Player : MonoBehaviour
 
     private void MovimentDirection()
     {
-        // This is zero when no key is held, so a dash then leaves the player in place.
-        lastMoveDirection = mov.normalized;
+        // Kept while no key is held, so a dash from standing goes along the last move.
+        if (mov.x != 0 || mov.y != 0)
+        {
+            lastMoveDirection = mov.normalized;
+        }
     }
     /// <summary>
     /// Moves the transform directly by dashDistance along the last input, with a particle at the

@@ -19,7 +19,7 @@ public class TesserBlow : MonoBehaviour
     private Vector3 MousePos;
     private Vector2 direction;
     public float destroytime;
-    private float laserDistance;
+    public float laserDistance;
     public GameObject laserAlarm;
     bool activl = false;
     private void Start()

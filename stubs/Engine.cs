@@ -144,7 +144,7 @@ namespace UnityEngine
         }
 
         private static IEnumerable<GameObject> Tree(GameObject go) =>
-            new[] { go }.Concat(go.transform.children.SelectMany(t => Tree(t.gameObject))).ToList();
+            new[] { go }.Concat(go.self.children.SelectMany(t => Tree(t.gameObject))).ToList();
 
         private static void Switch(string name)
         {

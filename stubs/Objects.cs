@@ -31,11 +31,14 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = AddComponent(new Transform());
+            self = AddComponent(new Transform());
             Engine.objects.Add(this);
         }
 
-        public Transform transform { get; }
+        internal readonly Transform self;
+
+        // As in the engine, a destroyed object's transform can't be read.
+        public Transform transform => destroyed ? throw new MissingReferenceException(name + " has been destroyed") : self;
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -137,6 +140,13 @@ namespace UnityEngine
         internal Transform root => parent == null ? this : parent.root;
 
         public Transform Find(string n) => children.Find(c => c.gameObject.name == n);
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 
     public class SerializeField : Attribute

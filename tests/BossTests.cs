@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,6 +20,8 @@ public class BossTests
         Assert.Equal(19, script.hp);
         Play.Hit(Play.Slash, boss);
         Assert.Equal(17, bar.value);
+        Engine.Run(0.4f);
+        Assert.Equal(Color.white, script.sr.color);
 
         var hitboxes = new[] { script.spinHitbox, script.punchHitbox, script.dashHitbox };
         while (!hitboxes.Any(h => h.activeSelf))
@@ -62,7 +66,11 @@ public class BossTests
         Assert.True(Play.Obj("defeat").activeSelf);
         Assert.True(Play.Obj("effects").activeSelf);
         Assert.False(Play.Obj("HUD").activeSelf);
+        var errors = new StringWriter();
+        Console.SetError(errors);
         Engine.Run(3.8f);
+        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Assert.DoesNotContain("Bossdefeatcustsence", errors.ToString());
         Assert.False(Play.Obj("end panel").activeSelf);
         Engine.Run(0.2f);
         Assert.True(Play.Obj("end panel").activeSelf);

@@ -36,6 +36,7 @@ public class StoryTests
             Play.Tap(KeyCode.Space);
             Assert.StartsWith(text.text, sentence);
             Assert.InRange(text.text.Length, 1, sentence.Length - 1);
+            Play.Tap(KeyCode.Space);
             Engine.Run(1);
             Assert.Equal(sentence, text.text);
         }
