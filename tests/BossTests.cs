@@ -67,9 +67,10 @@ public class BossTests
         Assert.True(Play.Obj("effects").activeSelf);
         Assert.False(Play.Obj("HUD").activeSelf);
         var errors = new StringWriter();
+        var before = Console.Error;
         Console.SetError(errors);
         Engine.Run(3.8f);
-        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Console.SetError(before);
         Assert.DoesNotContain("Bossdefeatcustsence", errors.ToString());
         Assert.False(Play.Obj("end panel").activeSelf);
         Engine.Run(0.2f);
