@@ -50,7 +50,7 @@ public class DialogueController : MonoBehaviour
         if(index <= sentences.Length - 1)
         {
             dialogueText.text = "";
-            StartCoroutine(WhiteSentences());
+            StartCoroutine(WriteSentences());
         }
         else
         {
@@ -71,12 +71,12 @@ public class DialogueController : MonoBehaviour
     /// Appends one character per dialogueSpeed seconds; index only advances after the whole
     /// sentence is typed.
     /// </summary>
-    IEnumerator WhiteSentences()
+    IEnumerator WriteSentences()
     {
         typing = true;
-        foreach (char Alfabet in sentences[index].ToCharArray())
+        foreach (char letter in sentences[index].ToCharArray())
         {
-            dialogueText.text += Alfabet;
+            dialogueText.text += letter;
             yield return new WaitForSeconds(dialogueSpeed);
         }
         index += 1;
