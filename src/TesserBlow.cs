@@ -8,7 +8,7 @@ using UnityEngine;
 public class TesserBlow : MonoBehaviour
 {
     public float speed;
-    private Transform playerpos;
+    private Transform player;
     public Rigidbody2D rb;
     public float hp;
     public bool inArea = false;
@@ -21,10 +21,10 @@ public class TesserBlow : MonoBehaviour
     public float destroytime;
     public float laserDistance;
     public GameObject laserAlarm;
-    bool activl = false;
+    bool firingLaser = false;
     private void Start()
     {
-        playerpos = GameObject.FindGameObjectWithTag("Player").transform;
+        player = GameObject.FindGameObjectWithTag("Player").transform;
     }
 
     private void Update()
@@ -41,10 +41,10 @@ public class TesserBlow : MonoBehaviour
 
     private void FixedUpdate()
     {
-        // activl holds it still from the warning until the laser spawns.
-        if(inArea == false && activl == false)
+        // firingLaser holds it still from the warning until the laser spawns.
+        if(inArea == false && firingLaser == false)
         {
-            direction = (playerpos.position - transform.position).normalized;
+            direction = (player.position - transform.position).normalized;
             rb.velocity = direction * speed;
         }
         else
@@ -76,17 +76,17 @@ public class TesserBlow : MonoBehaviour
     {
         if (inArea == true)
         {
-            activl = true;
+            firingLaser = true;
             lastLaserTime = Time.time;
-            direction = (playerpos.position - transform.position).normalized;
+            direction = (player.position - transform.position).normalized;
             float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
             Vector3 spawnPos = transform.position + (Vector3) direction * laserDistance;
             Destroy(Instantiate(laserAlarm, spawnPos, Quaternion.Euler(0, 0, angle)), 0.5f);
             yield return new WaitForSeconds(0.5f);
             yield return new WaitForSeconds(0.5f);
-            GameObject a = Instantiate(laser, spawnPos, Quaternion.Euler(0, 0, angle));
-            activl = false;
-            Destroy(a, destroytime);
+            GameObject laserShot = Instantiate(laser, spawnPos, Quaternion.Euler(0, 0, angle));
+            firingLaser = false;
+            Destroy(laserShot, destroytime);
         }
     }
 }
