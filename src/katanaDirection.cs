@@ -157,10 +157,9 @@ public class katanaDirection : MonoBehaviour
 
             mousePos.z = 0f;
             
-            Vector3 newPos = Ptrans.position + (direction * DSTdistance);
             // Teleports the transform directly, bypassing physics, so it can pass through
             // colliders.
-            Ptrans.position = newPos;
+            Ptrans.position += direction * DSTdistance;
 
             Destroy(Slash1, 0.3f);
             Destroy(Slash3, 0.3f);
